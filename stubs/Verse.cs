@@ -1,5 +1,4 @@
-// A plain stand-in for the game host, which cannot be had here: only the types and members that
-// src/ModCore.cs calls, doing the plainest real work. Nothing is rendered.
+// A plain stand-in for the game host, which cannot be had here: only what src/ModCore.cs calls.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -43,13 +42,6 @@ public struct IntVec3
 {
     public int x, z;
 
-    public IntVec3(int x, int z)
-    {
-        this.x = x;
-        this.z = z;
-    }
-
-    // The centre of the cell.
     public Vector3 ToVector3Shifted() => new() { x = x + 0.5f, z = z + 0.5f };
 
     public override string ToString() => $"({x}, {z})";
@@ -68,7 +60,6 @@ public class Thing
     public Map Map;
     public IntVec3 Position;
 
-    // A thing is spawned while it is on a map.
     public bool Spawned => Map != null;
 }
 
@@ -83,7 +74,6 @@ public class Pawn : Thing
 
     public Pawn() => apparel = new() { pawn = this };
 
-    // No jobs run here, so there is nothing to end or redraw.
     public void Notify_Teleported(bool endCurrentJob, bool resetTweenedPos) { }
 }
 
@@ -120,7 +110,6 @@ public class Pawn_SkillTracker
 {
     readonly Dictionary<SkillDef, SkillRecord> records = new();
 
-    // Every skill starts at level 0.
     public SkillRecord GetSkill(SkillDef def) => records.TryGetValue(def, out SkillRecord record) ? record : records[def] = new();
 }
 
@@ -128,7 +117,7 @@ public static class Messages
 {
     public static void Message(string text, MessageTypeDef def, bool historical) => Console.WriteLine($"[{def.defName}] {text}");
 
-    public static void Message(string text, TargetInfo target, MessageTypeDef def, bool historical) => Console.WriteLine($"[{def.defName}] {text} at {target.Cell}");
+    public static void Message(string text, TargetInfo target, MessageTypeDef def, bool historical) => Message($"{text} at {target.Cell}", def, historical);
 }
 
 // The renderer is not rebuilt: these draw nothing.

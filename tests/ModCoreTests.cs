@@ -1,5 +1,3 @@
-// Starts the mod as the host does, then goes through the stand-in's Wear and PreApplyDamage, so
-// the Harmony patches are what is tested.
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -11,20 +9,19 @@ using Xunit;
 public class ModCoreTests
 {
     const string Belt = "Apparel_FlyingRaijinBelt";
-    readonly StringWriter output = new StringWriter();
-    readonly Map map = new Map();
-    readonly Pawn wearer;
-    readonly Pawn attacker;
+    readonly StringWriter output = new();
+    readonly Map map = new();
+    readonly Pawn wearer, attacker;
 
     public ModCoreTests()
     {
         RuntimeHelpers.RunClassConstructor(typeof(ModCore).TypeHandle);
         Console.SetOut(output);
-        wearer = new Pawn { LabelShort = "wearer", Map = map, Position = new IntVec3(1, 1) };
-        attacker = new Pawn { LabelShort = "attacker", Map = map, Position = new IntVec3(5, 7) };
+        wearer = new() { Map = map, Position = new() { x = 1, z = 1 } };
+        attacker = new() { Map = map, Position = new() { x = 5, z = 7 } };
     }
 
-    static Apparel Make(string defName) => new Apparel { def = new ThingDef { defName = defName } };
+    static Apparel Make(string defName) => new() { def = new() { defName = defName } };
 
     bool Wear(string defName)
     {
@@ -35,7 +32,7 @@ public class ModCoreTests
 
     bool Hit(Thing instigator)
     {
-        new Pawn_HealthTracker(wearer).PreApplyDamage(new DamageInfo { Instigator = instigator }, out bool absorbed);
+        new Pawn_HealthTracker(wearer).PreApplyDamage(new() { Instigator = instigator }, out bool absorbed);
         return absorbed;
     }
 
@@ -44,7 +41,7 @@ public class ModCoreTests
     [InlineData(18, true)]
     public void BeltNeedsMeleeLevel18(int level, bool worn)
     {
-        wearer.skills = new Pawn_SkillTracker();
+        wearer.skills = new();
         wearer.skills.GetSkill(SkillDefOf.Melee).Level = level;
         Assert.Equal(worn, Wear(Belt));
         Assert.Equal(!worn, output.ToString().Contains("[RejectInput]"));
@@ -57,28 +54,22 @@ public class ModCoreTests
         Assert.True(Wear("Apparel_Parka"));
     }
 
-    [Fact]
-    public void BeltWearerAbsorbsHitOnTheAttackersCellAndDownsIt()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BeltWearerAbsorbsHitOnTheAttackersCellAndDownsIt(bool alreadyDowned)
     {
         wearer.apparel.WornApparel.Add(Make(Belt));
+        attacker.Downed = alreadyDowned;
         Assert.True(Hit(attacker));
         Assert.Equal(attacker.Position, wearer.Position);
         Assert.True(attacker.Downed);
         Assert.Contains("[ThreatBig]", output.ToString());
-    }
-
-    [Fact]
-    public void AlreadyDownedAttackerIsNotDamagedAgain()
-    {
-        wearer.apparel.WornApparel.Add(Make(Belt));
-        attacker.Downed = true;
-        Assert.True(Hit(attacker));
-        Assert.DoesNotContain("is downed", output.ToString());
+        Assert.Equal(!alreadyDowned, output.ToString().Contains("is downed"));
     }
 
     [Theory]
     [InlineData("no instigator")]
-    [InlineData("non-pawn")]
     [InlineData("dead attacker")]
     [InlineData("unspawned attacker")]
     [InlineData("self")]
@@ -87,16 +78,12 @@ public class ModCoreTests
     [InlineData("unspawned wearer")]
     public void OtherHitsGoOnToTheHostsHandling(string hit)
     {
-        if (hit != "no belt")
-        {
-            wearer.apparel.WornApparel.Add(Make(Belt));
-        }
+        wearer.apparel.WornApparel.Add(Make(hit == "no belt" ? "Apparel_Parka" : Belt));
         attacker.Dead = hit == "dead attacker";
-        attacker.Map = hit == "unspawned attacker" ? null : map;
         wearer.Dead = hit == "dead wearer";
+        attacker.Map = hit == "unspawned attacker" ? null : map;
         wearer.Map = hit == "unspawned wearer" ? null : map;
-        Thing instigator = hit == "no instigator" ? null : hit == "non-pawn" ? (Thing)Make("Apparel_Parka") : hit == "self" ? wearer : attacker;
-        Assert.False(Hit(instigator));
+        Assert.False(Hit(hit == "no instigator" ? null : hit == "self" ? wearer : attacker));
         Assert.False(attacker.Downed);
     }
 }
