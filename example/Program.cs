@@ -9,7 +9,7 @@ using Verse;
 
 foreach (string file in Directory.GetFiles("Defs", "*.xml"))
 {
-    foreach (XElement defName in XDocument.Load(file).Descendants("defName"))
+    foreach (XElement defName in XDocument.Load(file).Descendants("ThingDef").Elements("defName"))
     {
         DefDatabase<ThingDef>.Add(new() { defName = defName.Value });
     }
