@@ -121,9 +121,7 @@ namespace FlyingRaijinMod
                 return;
             }
 
-            IntVec3 pos = pawn.Position;
-
-            Vector3 vfxPos = pos.ToVector3Shifted();
+            Vector3 vfxPos = pawn.Position.ToVector3Shifted();
             FleckMaker.ThrowLightningGlow(vfxPos, map, 2.0f);
             FleckMaker.ThrowSmoke(vfxPos, map, 2.5f);
             
@@ -151,9 +149,8 @@ namespace FlyingRaijinMod
                 HealthUtility.DamageUntilDowned(attacker, true, null, null, null);
             }
 
-            string label = attacker.LabelShort;
             Messages.Message(
-                "【飞雷神】" + label + " 被飞雷神偷屁股了！",
+                "【飞雷神】" + attacker.LabelShort + " 被飞雷神偷屁股了！",
                 new TargetInfo(attackerPos, map, false),
                 MessageTypeDefOf.ThreatBig,
                 false);
